@@ -43,6 +43,18 @@ public enum SDKPlatformCType{
 	luohuarepublish,//落花重生的官网发布
 	shouqu,
 	theone,
+	tanwan,
+	YSDK,
+	dabaisha,
+	jingqi,
+	tianqi,
+	xiao7,
+	youxun,
+	jiudu,
+	huowu,
+	leyou,
+	aiqiyi,
+	quick_overseas,
 
 
 }
