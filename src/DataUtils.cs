@@ -234,7 +234,7 @@ public class DataUtils
 		byte[] byStr = System.Text.Encoding.UTF8.GetBytes(str);
 		for (int i = 0; i < byStr.Length; i++)
 		{
-			strResult.Append("%" + Convert.ToString(byStr[i], 16));
+			strResult.Append("%" + Convert.ToString(byStr[i], 16).PadLeft(2, '0'));
 		}
 		
 		return strResult.ToString();

@@ -226,7 +226,7 @@ public class SimpleBgC : MonoBehaviour {
             texture.transform.localScale = Vector3.one;
             texture.SetDimensions((int)width, (int)height);  
             texture.depth = depth; 
-           
+            if (null != loadOverFun) loadOverFun(name);
 		}else{
 			// On error the same name is requested again, with no count or delay.
 			StartCoroutine(loadUrl(name));

@@ -34,9 +34,15 @@ namespace UnityEngine
 		/// <summary>The scene's root objects, in the order they were made.</summary>
 		public static IEnumerable<GameObject> Roots { get { return objects.Where(o => !o.destroyed && o.transform.parent == null); } }
 
-		/// <summary>Drops every object, coroutine and invoke, and resets the clock and the request to quit.</summary>
+		/// <summary>Drops every object (each then reads as destroyed), coroutine and invoke, and resets
+		/// the clock and the request to quit.</summary>
 		public static void NewScene()
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
