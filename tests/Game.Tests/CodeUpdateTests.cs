@@ -19,6 +19,7 @@ public class CodeUpdateTests
 			GameObject root = Scene.CodeUpdate();
 			Scene.Frames(0.5f);
 			Assert.Matches("LoadingScreenC(.|\n)*label \"正在.*%\"", Scene.Screen());
+			Assert.Matches("topContain.*\n *gameObject \\[label \"[^\"]+\"", Scene.Screen());
 			Scene.Frames(1.5f);
 			Assert.Equal("/android1", UrlManagerC.serverRootPath);
 			foreach (string bundle in new[] { "message_protobuf.unity3d", "work.unity3d" })
@@ -117,20 +118,23 @@ public class CodeUpdateTests
 	{
 		string sample = Scene.Sample();
 		Scene.Reset(RuntimePlatform.WindowsEditor, sample + "/Game/Assets");
+		GameObject root;
+		using (new Cdn(sample + "/cdn"))
+		{
+			root = Scene.CodeUpdate();
+			Scene.Frames(0.2f);
+		}
+		// The server is gone when the versions are compared.
+		Scene.Frames(1);
+		Assert.Contains("[label \"" + LangC.getValue("20006") + "\"", Scene.Screen());
+		Assert.Contains("[label \"重连\"", Scene.Screen());
+
 		using (Cdn cdn = new Cdn(sample + "/cdn"))
 		{
-			cdn.Failing.Add("version_android.txt");
-			GameObject root = Scene.CodeUpdate();
-			Scene.Frames(1);
-			Assert.Equal(8, cdn.Count("version_android.txt"));
-			Assert.Contains("[label \"" + LangC.getValue("20006") + "\"", Scene.Screen());
-			Assert.Contains("[label \"重连\"", Scene.Screen());
-
-			cdn.Failing.Clear();
 			cdn.Failing.Add("work.unity3d");
 			Assert.True(NGUIHost.Click("Button1"));
 			Scene.Frames(1);
-			Assert.Equal(9, cdn.Count("version_android.txt"));
+			Assert.Equal(1, cdn.Count("version_android.txt"));
 			Assert.Equal(5, cdn.Count("work.unity3d"));
 			Assert.Contains("[label \"" + LangC.getValue("20007") + "\"", Scene.Screen());
 

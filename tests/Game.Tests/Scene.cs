@@ -108,6 +108,16 @@ static class Scene
 		return root;
 	}
 
+	/// <summary>A Windows editor scene on the sample CDN, with the CDN host and the channel's resource
+	/// root that CodeUpdateC sets.</summary>
+	public static Cdn ChannelCdn(string sample)
+	{
+		Reset(RuntimePlatform.WindowsEditor, sample + "/Game/Assets");
+		ServerConfigC.cdn_server = "cdn.game.example/share/client";
+		UrlManagerC.serverRootPath = "/android1";
+		return new Cdn(sample + "/cdn");
+	}
+
 	public static GameObject Anchor()
 	{
 		GameObject root = new GameObject("CodeUpdate");

@@ -67,11 +67,7 @@ public class WidgetTests
 	[Fact]
 	public void ProgressBarLoadsItsAtlasAndSizesItsParts()
 	{
-		string sample = Scene.Sample();
-		Scene.Reset(RuntimePlatform.WindowsEditor, sample + "/Game/Assets");
-		ServerConfigC.cdn_server = "cdn.game.example/share/client";
-		UrlManagerC.serverRootPath = "/android1";
-		using (new Cdn(sample + "/cdn"))
+		using (Scene.ChannelCdn(Scene.Sample()))
 		{
 			GameObject top = new GameObject("top");
 			top.AddComponent<UIPanel>().depth = 7;
@@ -192,10 +188,7 @@ public class WidgetTests
 	public void BackgroundLoadsFromTheCdnOnWindowsAndFromTheLocalFolderElsewhere()
 	{
 		string sample = Scene.Sample();
-		Scene.Reset(RuntimePlatform.WindowsEditor, sample + "/Game/Assets");
-		ServerConfigC.cdn_server = "cdn.game.example/share/client";
-		UrlManagerC.serverRootPath = "/android1";
-		using (Cdn cdn = new Cdn(sample + "/cdn"))
+		using (Cdn cdn = Scene.ChannelCdn(sample))
 		{
 			string loaded = null;
 			SimpleBgC bg = UICreateC.createSimpleBgC(new GameObject("p"), "loading/loading2.jpg", 0, 0, 200, 100);
