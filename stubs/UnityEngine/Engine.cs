@@ -15,14 +15,14 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 	}
 
-	public enum KeyCode { None, Escape, Return, Space }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key); }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
 
 	public static class Application
 	{
@@ -55,7 +55,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int Abs(int value) { return Math.Abs(value); }
-		public static float Abs(float value) { return Math.Abs(value); }
 	}
 
 	public static class Debug
@@ -78,7 +77,6 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Vector4
@@ -131,8 +129,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public byte[] bytes;
-		public bool compressed;
-		public void Compress(bool highQuality) { compressed = true; }
+		public void Compress(bool highQuality) { }
 	}
 
 	public class Material : Object

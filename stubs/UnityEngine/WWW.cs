@@ -16,7 +16,6 @@ namespace UnityEngine
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		AssetBundle bundle;
 
-		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
@@ -25,7 +24,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			try
 			{
 				bytes = Fetch(url);
