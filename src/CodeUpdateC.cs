@@ -186,6 +186,7 @@ public class CodeUpdateC : MonoBehaviour
 			if(!Directory.Exists(UrlManagerC.ResourcesRootPath(string.Empty))) {
 				Directory.CreateDirectory(UrlManagerC.ResourcesRootPath(string.Empty));
 			}
+			CancelInvoke("delayLoad");
 			Invoke("delayLoad",0.3f);
 			} else {
 				gotoAutoUpdate();
@@ -200,11 +201,11 @@ public class CodeUpdateC : MonoBehaviour
 	}
 			
 	void delayLoad(){
-		StartCoroutine(loadInlayVersion());
+		StartCoroutine("loadInlayVersion");
 	}
 	
 	void loadServerVersion(){
-		StartCoroutine(loadServerVersionScript());
+		StartCoroutine("loadServerVersionScript");
 	}
 
 	IEnumerator loadInlayVersion(){
@@ -235,7 +236,7 @@ public class CodeUpdateC : MonoBehaviour
 			if(loadInlayVersionMaxCount <= 0){
 				gotoNextScene();
 			}else{
-				StartCoroutine(loadInlayVersion());
+				StartCoroutine("loadInlayVersion");
 			}
 		}
 	}
@@ -247,7 +248,7 @@ public class CodeUpdateC : MonoBehaviour
 	}
 
 	void gotoNextScene(){
-		StartCoroutine(loadLocalDll(MESSAGE_PROTOBUF));
+		StartCoroutine("loadLocalDll", MESSAGE_PROTOBUF);
 	}
 
 
@@ -280,7 +281,7 @@ public class CodeUpdateC : MonoBehaviour
 				localDllWww.assetBundle.Unload(false);
 				localDllWww.Dispose();
 				localDllWww = null;
-				StartCoroutine(loadLocalDll(WORK));
+				StartCoroutine("loadLocalDll", WORK);
 				LoadingScreenC.getInstance().setPrgress(string.Format(LangC.getValue("20005"),75), 75);
 			}else if(fileName == WORK){
 				SceneData.assembly = System.Reflection.Assembly.Load(dlls.bytes);
@@ -297,7 +298,7 @@ public class CodeUpdateC : MonoBehaviour
 				reStart();
 			}else{
 				StopCoroutine("loadLocalDll");
-				StartCoroutine(loadLocalDll(fileName));
+				StartCoroutine("loadLocalDll", fileName);
 			}
 		}
 	}
@@ -347,7 +348,7 @@ public class CodeUpdateC : MonoBehaviour
 				TipDialogC.Show(LangC.getValue("20006"), new VoidCallback(loadServerVersion), null, LangC.getValue("105011"), "Cancel");
 			}else{
 				StopCoroutine("loadServerVersionScript");
-				StartCoroutine(loadServerVersionScript());
+				StartCoroutine("loadServerVersionScript");
 			}
 		}
 	}
@@ -355,7 +356,7 @@ public class CodeUpdateC : MonoBehaviour
 	void loadLocalDllVersion(){
 		Debug.Log("loadLocalDllVersion");
 		if(File.Exists(localVersionFile)){
-			StartCoroutine(loadDllScript());
+			StartCoroutine("loadDllScript");
 		}else{
 			if(dllLocalInlayVersion < dllServerVersion){	//从服务器加载dll，然后加载
 				loadDllBegin = true;
@@ -403,7 +404,7 @@ public class CodeUpdateC : MonoBehaviour
 				gotoNextScene();
 			}else{
 				StopCoroutine("loadDllScript");
-				StartCoroutine(loadDllScript());
+				StartCoroutine("loadDllScript");
 			}
 		}
 	}
@@ -420,7 +421,7 @@ public class CodeUpdateC : MonoBehaviour
 	} 
 
 	void toLoadServerDll(){
-		StartCoroutine(loadServerDllToLocalScript(currentFileName));
+		StartCoroutine("loadServerDllToLocalScript", currentFileName);
 	}
 
 	IEnumerator loadServerDllToLocalScript(string fileName){
@@ -447,7 +448,7 @@ public class CodeUpdateC : MonoBehaviour
 			
 				loadFileTime = Time.realtimeSinceStartup;
 				loadServerFileIndex = 3;
-				StartCoroutine(loadServerDllToLocalScript(WORK));
+				StartCoroutine("loadServerDllToLocalScript", WORK);
 			}else if(fileName == WORK){
 				loadServerFileIndex = 4;
 			}
@@ -459,7 +460,7 @@ public class CodeUpdateC : MonoBehaviour
 				TipDialogC.Show(LangC.getValue("20007"), new VoidCallback(toLoadServerDll), null, LangC.getValue("20008"), "Cancel");
 			}else{
 				StopCoroutine("loadServerDllToLocalScript");
-				StartCoroutine(loadServerDllToLocalScript(fileName));
+				StartCoroutine("loadServerDllToLocalScript", fileName);
 			}			
 		}
 	}
@@ -514,7 +515,7 @@ public class CodeUpdateC : MonoBehaviour
 						dllwww.Dispose();
 						dllwww = null;
 						StopCoroutine("loadServerDllToLocalScript");
-						StartCoroutine(loadServerDllToLocalScript(currentFileName));
+						StartCoroutine("loadServerDllToLocalScript", currentFileName);
 					}
 				}
 			}
@@ -524,13 +525,13 @@ public class CodeUpdateC : MonoBehaviour
 			if(Time.realtimeSinceStartup - loadFileTime > INLAY_VERSION_TIMEOUT){
 				Debug.Log("load inlay version error!");
 				loadInlayVersionMaxCount --;
+				loadInlayVersionWww.Dispose();
+				loadInlayVersionWww = null;
+				StopCoroutine("loadInlayVersion");
 				if(loadInlayVersionMaxCount <= 0){
 					gotoNextScene();
 				}else{
-					loadInlayVersionWww.Dispose();
-					loadInlayVersionWww = null;
-					StopCoroutine("loadInlayVersion");
-					StartCoroutine(loadInlayVersion());
+					StartCoroutine("loadInlayVersion");
 				}
 			}
 		}
@@ -549,7 +550,7 @@ public class CodeUpdateC : MonoBehaviour
 					loadServerVersionWww.Dispose();
 					loadServerVersionWww = null;
 					StopCoroutine("loadServerVersionScript");
-					StartCoroutine(loadServerVersionScript());
+					StartCoroutine("loadServerVersionScript");
 				}
 			}
 		}
@@ -558,13 +559,13 @@ public class CodeUpdateC : MonoBehaviour
 			if(Time.realtimeSinceStartup - loadFileTime > LOCAL_VERSION_TIMEOUT){
 				Debug.Log ("load local version error!");
 				loadLacalMaxCount --;
+				dllLocalVersionWww.Dispose();
+				dllLocalVersionWww = null;
+				StopCoroutine("loadDllScript");
 				if(loadLacalMaxCount <= 0){
 					gotoNextScene();
 				}else{
-					dllLocalVersionWww.Dispose();
-					dllLocalVersionWww = null;
-					StopCoroutine("loadDllScript");
-					StartCoroutine(loadDllScript());
+					StartCoroutine("loadDllScript");
 				}
 			}
 		}
@@ -575,11 +576,11 @@ public class CodeUpdateC : MonoBehaviour
 				loadLocalDllMaxcount --;
 				localDllWww.Dispose();
                 localDllWww = null;
+				StopCoroutine("loadLocalDll");
 				if(loadLocalDllMaxcount <= 0){
 					reStart();
 				}else{
-					StopCoroutine("loadLocalDll");
-					StartCoroutine(loadLocalDll(currentFileName));
+					StartCoroutine("loadLocalDll", currentFileName);
 				}
 			}
 		}		

@@ -38,7 +38,7 @@ public class DataUtils
     public static string ToMoneyForm(int money)
     {
         string resStr = string.Empty;
-        resStr = string.Format("{0:0,0}", money);    
+        resStr = string.Format("{0:#,0}", money);    
         return resStr;
     } 
 	

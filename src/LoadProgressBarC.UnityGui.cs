@@ -21,7 +21,7 @@ public class LoadProgressBarC : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		StartCoroutine(loadAtlas("autoupdate"));
+		StartCoroutine("loadAtlas", "autoupdate");
 		// Text set through setText before the label exists is kept here and applied when the label
 		// is built.
 		if (!obj.ContainsKey("label"))
@@ -73,7 +73,7 @@ public class LoadProgressBarC : MonoBehaviour
 			// On a download error the load is retried right away with no limit, for as long as the
 			// atlas is still missing.
 			if (null == MyUISettingsC.atlasAutoUpdate)
-				StartCoroutine(loadAtlas("autoupdate"));
+				StartCoroutine("loadAtlas", "autoupdate");
 		}
 		download.Dispose();
 	}

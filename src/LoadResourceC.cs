@@ -51,21 +51,26 @@ public class LoadResourceC : MonoBehaviour
 		download.threadPriority = ThreadPriority.High;
 
 		yield return download;
-		if (name == "font")
-			MyUISettingsC.font = download.assetBundle.LoadAsset("MyDanicFont", typeof(UIFont)) as UIFont;
-		if (name == "number")
-			MyUISettingsC.number = download.assetBundle.LoadAsset("number", typeof(UIAtlas)) as UIAtlas;
-		if (name == "iconantlas1")
-			MyUISettingsC.atlas = download.assetBundle.LoadAsset("iconantlas1", typeof(UIAtlas)) as UIAtlas;
-		if (name == "iconantlas2")
-			MyUISettingsC.atlas2 = download.assetBundle.LoadAsset("iconantlas2", typeof(UIAtlas)) as UIAtlas;
-		if (name == "iconantlas3")
-			MyUISettingsC.atlas3 = download.assetBundle.LoadAsset("iconantlas3", typeof(UIAtlas)) as UIAtlas;
-		if (name == "iconantlas4")
-			MyUISettingsC.atlas4 = download.assetBundle.LoadAsset("iconantlas4", typeof(UIAtlas)) as UIAtlas;
+		// A failed download has no bundle; it is skipped and the rest of the list still loads.
+		if (null != download.assetBundle)
+		{
+			if (name == "font")
+				MyUISettingsC.font = download.assetBundle.LoadAsset("MyDanicFont", typeof(UIFont)) as UIFont;
+			if (name == "number")
+				MyUISettingsC.number = download.assetBundle.LoadAsset("number", typeof(UIAtlas)) as UIAtlas;
+			if (name == "iconantlas1")
+				MyUISettingsC.atlas = download.assetBundle.LoadAsset("iconantlas1", typeof(UIAtlas)) as UIAtlas;
+			if (name == "iconantlas2")
+				MyUISettingsC.atlas2 = download.assetBundle.LoadAsset("iconantlas2", typeof(UIAtlas)) as UIAtlas;
+			if (name == "iconantlas3")
+				MyUISettingsC.atlas3 = download.assetBundle.LoadAsset("iconantlas3", typeof(UIAtlas)) as UIAtlas;
+			if (name == "iconantlas4")
+				MyUISettingsC.atlas4 = download.assetBundle.LoadAsset("iconantlas4", typeof(UIAtlas)) as UIAtlas;
 
-		// Unloading with false frees the bundle but keeps the loaded font and atlases alive.
-		download.assetBundle.Unload(false);
+			// Unloading with false frees the bundle but keeps the loaded font and atlases alive.
+			download.assetBundle.Unload(false);
+		}
+		download.Dispose();
 		lst.RemoveAt(0);
 		if (lst.Count > 0)
 			StartCoroutine(loadAtlas(lst[0]));

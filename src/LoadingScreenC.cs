@@ -282,6 +282,7 @@ public class LoadingScreenC : MonoBehaviour {
 		
 		CancelInvoke("canHideFunc");
 		CancelInvoke("hide");
+		CancelInvoke("downAlpla");
 		// Screens other than BEGIN_LOAD and CODE_UPDATE close on their own after 13 seconds.
 		if (type != BEGIN_LOAD && type != CODE_UPDATE)
 		{
@@ -408,6 +409,7 @@ public class LoadingScreenC : MonoBehaviour {
 		if (null != msgArr)
 			msgArr.Clear();
 		msgArr = null;
+		isInitMsg = false;
 		MyUISettingsC.ClearAll();
 	}
 	
@@ -445,7 +447,7 @@ public class LoadingScreenC : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Static, so tips loaded once are not reloaded by later instances.
+	/// Static, and cleared when the screen is destroyed, so the next screen reads the tips again.
 	/// </summary>
 	static bool isInitMsg = false;
 	public void setMsgArr(string msgs)
@@ -455,8 +457,8 @@ public class LoadingScreenC : MonoBehaviour {
 		isInitMsg = true;
 		if (null == msgArr)
 			msgArr = new List<string>();
-		// One tip per line; a trailing line break leaves an empty entry.
-		string[] arr = msgs.Split('\n');
+		// One tip per line; empty lines are dropped.
+		string[] arr = msgs.Split(new char[]{'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
 		msgArr.Clear();
 		msgArr.AddRange(arr);
 		Debug.Log("msgArr count " + msgArr.Count);

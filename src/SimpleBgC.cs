@@ -194,7 +194,8 @@ public class SimpleBgC : MonoBehaviour {
 		if (texture == null) return;
 		if (url == string.Empty) return;
 		destroyTexture();
-		StartCoroutine(loadUrl(url));
+		StopCoroutine("loadUrl");
+		StartCoroutine("loadUrl", url);
 	}
 	 IEnumerator loadUrl(string name)
 	 {
@@ -229,7 +230,7 @@ public class SimpleBgC : MonoBehaviour {
             if (null != loadOverFun) loadOverFun(name);
 		}else{
 			// On error the same name is requested again, with no count or delay.
-			StartCoroutine(loadUrl(name));
+			StartCoroutine("loadUrl", name);
 		}
 		download.Dispose();
 		

@@ -139,10 +139,11 @@ public class TipDialogC : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Matches on the object names set in Start, and destroys the dialog after any click, even when
-	/// the callback is null.
+	/// Matches on the object names set in Start, and destroys the dialog on any click, even when
+	/// the callback is null; before the callback, so that it may open another dialog.
 	/// </summary>
 	private void OnButtonClick(GameObject go) {	
+		destory();
 		switch(go.name) { 
 		case "Button1":
 			if(null != btnCallBack1) {
@@ -157,7 +158,6 @@ public class TipDialogC : MonoBehaviour {
 		default:
 			break;
 		}
-		destory();
 	}
 	
 	/// <summary>

@@ -135,7 +135,7 @@ public class UrlManagerC
         {
             if (UrlManagerC.isLoadInlay)
             {
-                text = "file://" + Application.dataPath + "/Raw/fs2Res";
+                text = UrlManagerC.GetInlayFilePath("fs2Res");
             }
             else
             {

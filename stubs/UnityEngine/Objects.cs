@@ -179,16 +179,18 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+
+		/// <summary>Only a coroutine started by its method name can be stopped by that name.</summary>
+		public Coroutine StartCoroutine(string methodName, object value = null) { return Begin((IEnumerator)Call(methodName, value), methodName); }
+
+		Coroutine Begin(IEnumerator routine, string methodName)
 		{
-			string typeName = routine.GetType().Name;
-			Coroutine c = new Coroutine { routine = routine, owner = this, method = typeName.Substring(1, Math.Max(0, typeName.IndexOf('>') - 1)) };
+			Coroutine c = new Coroutine { routine = routine, owner = this, method = methodName };
 			EngineHost.coroutines.Add(c);
 			EngineHost.Step(c);
 			return c;
 		}
-
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Call(methodName)); }
 
 		public void StopCoroutine(string methodName)
 		{

@@ -47,11 +47,10 @@ public class CodeUpdateTests
 	{
 		string sample = Scene.Sample();
 		Scene.Reset(RuntimePlatform.Android, Scene.Apk(sample, "false yijie fengshen 1000"), sample + "/persistent");
-		using (new Cdn(sample + "/cdn"))
+		using (Cdn cdn = new Cdn(sample + "/cdn"))
 		{
 			GameObject root = Scene.CodeUpdate();
-			EngineHost.Frame();
-			EngineHost.Frame();
+			Scene.Frames(0.1f);
 			Assert.Equal(new[] { "com.unity3d.player.UnityPlayer.currentActivity.GetChannelID" }, AndroidJavaObject.calls);
 			Assert.Null(SDKPlatformC.ChannelID);
 			root.SendMessage("ReceiveChannelID", "qudao 1001");
@@ -62,6 +61,8 @@ public class CodeUpdateTests
 			Assert.Equal("/android1", UrlManagerC.serverRootPath);
 			Assert.Equal("2", File.ReadAllText(sample + "/persistent/fs2Res/codeVersion.txt"));
 			Assert.NotNull(Logo(root));
+			// The atlas and the channel id both go on to the version check; it runs once.
+			Assert.Equal(1, cdn.Count("version_android.txt"));
 		}
 	}
 

@@ -27,6 +27,8 @@ public class HelperTests
 		Assert.Equal("file:///app/Data/Raw/fs2Res/uiatlas/main.os?icon", UrlManagerC.ModuleAtlasPath("main", "icon"));
 		Assert.Equal("file:///app/Data/Raw/fs2Res/images/u21_b.png", UrlManagerC.GetHeadPath(2, 1, true));
 		Assert.Equal("file:///app/Data/Raw/x", UrlManagerC.GetInlayFilePath("x"));
+		Application.platform = RuntimePlatform.OSXEditor;
+		Assert.Equal("file:///app/Data/StreamingAssets/fs2Res/uiatlas/main.ab", UrlManagerC.ModelPath("main", "uiatlas"));
 
 		ServerConfigC.cdn_server = "cdn.game.example";
 		UrlManagerC.serverRootPath = "/android1";

@@ -54,9 +54,8 @@ public class WidgetTests
 		Assert.NotNull(GameObject.Find("LoadingScreenC"));
 		Scene.Frames(0.4f);
 		Assert.InRange(Scene.Find<UIPanel>("mcContain").alpha, 0.1f, 0.9f);
-		Scene.Frames(0.4f);
-		Assert.Null(GameObject.Find("LoadingScreenC"));
 
+		// Shown again during the fade-out: the fade stops.
 		screen.show(LoadingScreenC.ENTER_LOAD);
 		Scene.Frames(12.8f);
 		Assert.NotNull(GameObject.Find("LoadingScreenC"));
@@ -131,6 +130,13 @@ public class WidgetTests
 		NGUIHost.Click("Button2");
 		Assert.Equal(new[] { 1, 1 }, new[] { clicked1, clicked2 });
 
+		// A callback that opens another dialog leaves it open.
+		TipDialogC.Show("four", () => TipDialogC.Show("five", null));
+		Scene.Frames(0.3f);
+		NGUIHost.Click("Button1");
+		Scene.Frames(0.3f);
+		Assert.Contains("[label \"five\"", Scene.Screen());
+
 		TipDialogC.Show("three", () => clicked1++);
 		TipDialogC.style = 1;
 		Scene.Frames(0.3f);
@@ -145,7 +151,7 @@ public class WidgetTests
 	{
 		string data = Scene.Temp() + "/Game/Assets";
 		string dir = data + "/StreamingAssets/fs2Res/uiatlas/";
-		foreach (string name in new[] { "iconantlas1", "iconantlas2", "iconantlas3", "iconantlas4" })
+		foreach (string name in new[] { "iconantlas2", "iconantlas3", "iconantlas4" })
 			Scene.Bundle(dir + name + ".ab", name + ".atlas=" + name + "_sprite 5 5");
 		Scene.Bundle(dir + "font.ab", "MyDanicFont.font=");
 		Scene.Reset(RuntimePlatform.WindowsEditor, data);
@@ -155,8 +161,10 @@ public class WidgetTests
 		Scene.Frames(0.3f);
 		Assert.Same(number, MyUISettingsC.number);
 		Assert.Equal("MyDanicFont", MyUISettingsC.font.name);
-		Assert.Equal(new[] { "iconantlas1", "iconantlas2", "iconantlas3", "iconantlas4" },
-			new[] { MyUISettingsC.atlas.name, MyUISettingsC.atlas2.name, MyUISettingsC.atlas3.name, MyUISettingsC.atlas4.name });
+		// iconantlas1 is missing: the ones after it still load.
+		Assert.Null(MyUISettingsC.atlas);
+		Assert.Equal(new[] { "iconantlas2", "iconantlas3", "iconantlas4" },
+			new[] { MyUISettingsC.atlas2.name, MyUISettingsC.atlas3.name, MyUISettingsC.atlas4.name });
 		Assert.NotNull(MyUISettingsC.atlas3.GetSprite("iconantlas3_sprite"));
 	}
 
