@@ -32,8 +32,8 @@ public class CodeUpdateC : MonoBehaviour
 	string packageUrl = string.Empty;
 	int loadInlayVersionMaxCount = 5;
 	int loadLocalDllMaxcount = 5;
-	int LocalServer = 8;
-	int loadLacalMaxCount = 5;
+	int loadServerVersionMaxCount = 8;
+	int loadLocalVersionMaxCount = 5;
 	int loadDllMaxCount = 5;
 	string currentFileName = string.Empty;
 
@@ -308,9 +308,9 @@ public class CodeUpdateC : MonoBehaviour
         dll_local_url = UrlManagerC.ResourcesRootPath(string.Empty) + "/";
         loadLocalDllMaxcount = 5;
         loadInlayVersionMaxCount = 5;
-        LocalServer = 8;
+        loadServerVersionMaxCount = 8;
         loadDllMaxCount = 5;
-        loadLacalMaxCount = 5;
+        loadLocalVersionMaxCount = 5;
         Invoke("delayLoad", 0.5f);
     }
 
@@ -341,9 +341,9 @@ public class CodeUpdateC : MonoBehaviour
 			}
 		}else if(loadServerVersionWww != null && loadServerVersionWww.error != null){
 			loadServerVersionWww = null;
-			LocalServer --;
-			if(LocalServer <= 0){
-				LocalServer = 8;
+			loadServerVersionMaxCount --;
+			if(loadServerVersionMaxCount <= 0){
+				loadServerVersionMaxCount = 8;
 				StopCoroutine("loadServerVersionScript");
 				TipDialogC.Show(LangC.getValue("20006"), new VoidCallback(loadServerVersion), null, LangC.getValue("105011"), "Cancel");
 			}else{
@@ -399,8 +399,8 @@ public class CodeUpdateC : MonoBehaviour
 			checkVersion();
 		}else if(dllLocalVersionWww != null && dllLocalVersionWww.error != null){
 			dllLocalVersionWww = null;
-			loadLacalMaxCount --;
-			if(loadLacalMaxCount <= 0){
+			loadLocalVersionMaxCount --;
+			if(loadLocalVersionMaxCount <= 0){
 				gotoNextScene();
 			}else{
 				StopCoroutine("loadDllScript");
@@ -539,11 +539,11 @@ public class CodeUpdateC : MonoBehaviour
 		if(loadServerVersionWww != null){
 			if(Time.realtimeSinceStartup - loadFileTime > SERVER_VERSION_TIMEOUT){
 				Debug.Log ("load server version error!");
-				LocalServer --;
-				if(LocalServer <= 0){
+				loadServerVersionMaxCount --;
+				if(loadServerVersionMaxCount <= 0){
 					loadServerVersionWww.Dispose();
 					loadServerVersionWww = null;
-					LocalServer = 8;
+					loadServerVersionMaxCount = 8;
 					StopCoroutine("loadServerVersionScript");
 					TipDialogC.Show(LangC.getValue("20006"), new VoidCallback(loadServerVersion), null, LangC.getValue("105011"), "Cancel");
 					}else{
@@ -558,11 +558,11 @@ public class CodeUpdateC : MonoBehaviour
 		if(dllLocalVersionWww != null){
 			if(Time.realtimeSinceStartup - loadFileTime > LOCAL_VERSION_TIMEOUT){
 				Debug.Log ("load local version error!");
-				loadLacalMaxCount --;
+				loadLocalVersionMaxCount --;
 				dllLocalVersionWww.Dispose();
 				dllLocalVersionWww = null;
 				StopCoroutine("loadDllScript");
-				if(loadLacalMaxCount <= 0){
+				if(loadLocalVersionMaxCount <= 0){
 					gotoNextScene();
 				}else{
 					StartCoroutine("loadDllScript");

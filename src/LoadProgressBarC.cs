@@ -13,7 +13,7 @@ public class LoadProgressBarC : MonoBehaviour
 	int _max = 1136;
 	Transform tran;
 
-	private Dictionary<string, System.Object> obj = new Dictionary<string, System.Object>();
+	private Dictionary<string, System.Object> pendingValues = new Dictionary<string, System.Object>();
 	private UIPanel maskpl;
 	/// <summary>
 	/// The atlas may not be loaded yet, so widget creation is polled every 0.01 s until
@@ -24,8 +24,8 @@ public class LoadProgressBarC : MonoBehaviour
 		StartCoroutine("loadAtlas", "autoupdate");
 		// Text set through setText before the label exists is kept here and applied when the label
 		// is built.
-		if (!obj.ContainsKey("label"))
-			obj["label"] = string.Empty;
+		if (!pendingValues.ContainsKey("label"))
+			pendingValues["label"] = string.Empty;
 
 
 		if (null == MyUISettingsC.atlasAutoUpdate)
@@ -126,7 +126,7 @@ public class LoadProgressBarC : MonoBehaviour
 		label.fontSize = 20;
 		label.bitmapFont = MyUISettingsC.font;
 		label.pivot = UIWidget.Pivot.Center;
-		label.text = obj["label"].ToString();
+		label.text = pendingValues["label"].ToString();
 		label.transform.localScale = Vector3.one;
 		label.transform.localPosition = new Vector3(_max/2, -19, -1);
 		label.SetDimensions(_max, 40);
@@ -151,7 +151,7 @@ public class LoadProgressBarC : MonoBehaviour
 		if (null != label)
 			label.text = value;
 		else 
-			obj["label"] = value;
+			pendingValues["label"] = value;
 	}
 
 	public void setLocation(float x, float y)

@@ -213,9 +213,9 @@ public class LoadingScreenC : MonoBehaviour {
 			instance.go = target;
 			instance.go.name = "LoadingScreenC";
 			instance.go.transform.localScale = Vector3.one;
-			GameObject obj = GameObject.Find("Anchor");
-			instance.go.layer = obj.layer;
-			instance.go.transform.parent = obj.transform;
+			GameObject anchor = GameObject.Find("Anchor");
+			instance.go.layer = anchor.layer;
+			instance.go.transform.parent = anchor.transform;
 			instance.go.transform.localScale = new Vector3(1, 1, 1);
 			instance.go.transform.localRotation = Quaternion.identity;
 			instance.go.transform.localPosition = new Vector3(0, 0, -500);
@@ -254,7 +254,7 @@ public class LoadingScreenC : MonoBehaviour {
 		gameObject.SetActive(true);
 		
 		isShow = true;
-		currentAlpla = 1f;
+		currentAlpha = 1f;
 		_type = type;
 		if (type == BEGIN_LOAD)
 		{
@@ -269,7 +269,7 @@ public class LoadingScreenC : MonoBehaviour {
 		
 		if (txtContain != null)
 		{
-			txtContain.alpha = currentAlpla;
+			txtContain.alpha = currentAlpha;
 			txtContain.depth = topContain.depth = uiPanelDepth;
 			if (loadBar != null)
 			{
@@ -278,11 +278,11 @@ public class LoadingScreenC : MonoBehaviour {
 		}
 		
 		canHide = false;
-		isForBidden = false;
+		isHideRequested = false;
 		
 		CancelInvoke("canHideFunc");
 		CancelInvoke("hide");
-		CancelInvoke("downAlpla");
+		CancelInvoke("downAlpha");
 		// Screens other than BEGIN_LOAD and CODE_UPDATE close on their own after 13 seconds.
 		if (type != BEGIN_LOAD && type != CODE_UPDATE)
 		{
@@ -302,45 +302,45 @@ public class LoadingScreenC : MonoBehaviour {
 	{
 		CancelInvoke("canHideFunc");
 		canHide = true;
-		if (isForBidden)
+		if (isHideRequested)
 			hide();
 	}
 	
-	private bool isForBidden = false;
+	private bool isHideRequested = false;
 	/// <summary>
 	/// Marks hide as asked for even when it cannot run yet, so canHideFunc can finish it.
 	/// </summary>
 	public void hide()
 	{
 		SetIsHideMainUI(false);
-		isForBidden = true;
+		isHideRequested = true;
 		isBarVisible = false;
 		if (!canHide || !isShow) return;
 
 		isShow = false;
 		CancelInvoke("hide");
-		CancelInvoke("downAlpla");
-		InvokeRepeating("downAlpla", 0.1f, 0.1f);
+		CancelInvoke("downAlpha");
+		InvokeRepeating("downAlpha", 0.1f, 0.1f);
 	}
 	
 	private int _type;
 	private const float RAND_INIT_TIME = 3f;
 	
-	private float currentAlpla = 1f;
+	private float currentAlpha = 1f;
 	/// <summary>
 	/// Fades out in steps of 0.2 every 0.1 s, so a full fade takes about half a second before the
 	/// object is turned off.
 	/// </summary>
-	void downAlpla()
+	void downAlpha()
 	{
-		currentAlpla -= 0.2f;
-		if (currentAlpla <= 0)
+		currentAlpha -= 0.2f;
+		if (currentAlpha <= 0)
 		{
 			gameObject.SetActive(false);
-			currentAlpla = 0f;
-			CancelInvoke("downAlpla");
+			currentAlpha = 0f;
+			CancelInvoke("downAlpha");
 		}
-		txtContain.alpha = currentAlpla;
+		txtContain.alpha = currentAlpha;
 	}
 	
 	// 登陆界面不需要隐藏mainUI，故设此函数
@@ -379,7 +379,7 @@ public class LoadingScreenC : MonoBehaviour {
 		hide();
 		isShow = false;
 		CancelInvoke("hide");
-		CancelInvoke("downAlpla");
+		CancelInvoke("downAlpha");
 		CancelInvoke("onFrame");
 		if (loadBar != null)
 		{
@@ -418,16 +418,16 @@ public class LoadingScreenC : MonoBehaviour {
 	/// </summary>
 	private IEnumerator loadFirstLoading()
 	{
-		string first00 = "/configs/firstLoading.data";
+		string configFile = "/configs/firstLoading.data";
 		// Without server resources, the local data file is used when present, else the built-in
 		// copy.
-		string firstLoading = UrlManagerC.ResourcesRootPath(first00) + first00;
+		string firstLoading = UrlManagerC.ResourcesRootPath(configFile) + configFile;
 		if (!UrlManagerC.serverRes)
 		{
 			if (File.Exists(firstLoading))
-				firstLoading = UrlManagerC.GetRealResourcesRootPath(string.Empty, false) + first00;
+				firstLoading = UrlManagerC.GetRealResourcesRootPath(string.Empty, false) + configFile;
 			else
-				firstLoading = UrlManagerC.GetInlayFilePath("fs2Res" + first00);
+				firstLoading = UrlManagerC.GetInlayFilePath("fs2Res" + configFile);
 		}
 
 		Debug.Log("firstLoading :" + firstLoading);

@@ -9,7 +9,7 @@ public class StyleC {
     /// Keys are joined as name, then ".", then key. For example, "Button" and "upSkin" give
     /// "Button.upSkin".
     /// </summary>
-    private static string FIX_CLONE = ".";
+    private static string KEY_SEPARATOR = ".";
     private static Dictionary<string, string> dicCss = null;
 
     public StyleC() {
@@ -179,7 +179,7 @@ public class StyleC {
     }
 
     private static string getKey(string name, string key) {
-        string[] arr = { name, FIX_CLONE, key };
+        string[] arr = { name, KEY_SEPARATOR, key };
         return StringProfile(arr);
     }
 

@@ -91,10 +91,10 @@ public class UrlManagerC
         {
             UrlManagerC.isLoadInlay = UrlManagerC.isNewestFileInInlay(fileName);
         }
-        string text = string.Empty;
+        string root = string.Empty;
         if (UrlManagerC.serverRes)
         {
-            text = UrlManagerC.getUrl();
+            root = UrlManagerC.getUrl();
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
@@ -102,48 +102,48 @@ public class UrlManagerC
             {
                 // On Android bundled files live inside the apk, so the url uses jar:file and the
                 // "!/assets" entry path.
-                text = "jar:file://" + Application.dataPath + "!/assets/fs2Res";
+                root = "jar:file://" + Application.dataPath + "!/assets/fs2Res";
             }
             else
             {
-                text = "file://" + Application.persistentDataPath + "/fs2Res";
+                root = "file://" + Application.persistentDataPath + "/fs2Res";
             }
         }
         else if (Application.platform == RuntimePlatform.WindowsPlayer)
         {
             if (UrlManagerC.isLoadInlay)
             {
-                text = "file://" + Application.dataPath + "/fs2Res";
+                root = "file://" + Application.dataPath + "/fs2Res";
             }
             else
             {
-                text = "file://" + UrlManagerC.getLocalResourcePath();
+                root = "file://" + UrlManagerC.getLocalResourcePath();
             }
         }
         else if (Application.platform == RuntimePlatform.WindowsEditor)
         {
             if (UrlManagerC.isLoadInlay)
             {
-                text = "file://" + Application.dataPath + "/StreamingAssets/fs2Res";
+                root = "file://" + Application.dataPath + "/StreamingAssets/fs2Res";
             }
             else
             {
-                text = "file://" + UrlManagerC.getLocalResourcePath();
+                root = "file://" + UrlManagerC.getLocalResourcePath();
             }
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXEditor)
         {
             if (UrlManagerC.isLoadInlay)
             {
-                text = UrlManagerC.GetInlayFilePath("fs2Res");
+                root = UrlManagerC.GetInlayFilePath("fs2Res");
             }
             else
             {
-                text = "file://" + Application.persistentDataPath + "/fs2Res";
+                root = "file://" + Application.persistentDataPath + "/fs2Res";
             }
         }
         // fileName is appended as given, so callers pass it with a leading "/".
-        return text + fileName;
+        return root + fileName;
     }
 
     public static string ResourcesRootPath(string url = "")

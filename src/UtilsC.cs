@@ -14,21 +14,21 @@ public class UtilsC
         AssetBundle assetBundle,
         string name,
         System.Type type,
-        bool isUnloadMirrorImage = false)
+        bool isUnloadBundle = false)
     {
         Object result = null;
         if (null != assetBundle)
         {
-            Object[] array;
+            Object[] assets;
             if (!string.IsNullOrEmpty(name))
             {
-                array = assetBundle.LoadAssetWithSubAssets(name);
+                assets = assetBundle.LoadAssetWithSubAssets(name);
             }
             else
             {
-                array = assetBundle.LoadAllAssets();
+                assets = assetBundle.LoadAllAssets();
             }
-            foreach (Object o in array)
+            foreach (Object o in assets)
             {
                 // Exact type check, so assets of a subclass of type are only found through the
                 // GameObject branch.
@@ -45,7 +45,7 @@ public class UtilsC
                     break;
                 }
             }
-            if (isUnloadMirrorImage)
+            if (isUnloadBundle)
             {
                 // Unload(false) frees the bundle but keeps assets already loaded, so the returned
                 // object stays valid.
@@ -84,11 +84,11 @@ public class UtilsC
         }
     }
 
-    public static void Destory(Texture text)
+    public static void Destory(Texture texture)
     {
-        if (null != text)
+        if (null != texture)
         {
-            Object.DestroyImmediate(text, true);
+            Object.DestroyImmediate(texture, true);
         }
     }
 
