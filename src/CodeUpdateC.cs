@@ -127,8 +127,7 @@ public class CodeUpdateC : MonoBehaviour
 	/// <param name="channelInfo">Channel info.</param>
 	public void ReceiveChannelID(string channelInfo)
 	{
-		string[] splitStr;
-		splitStr = channelInfo.Split(new char[]{' '});
+		string[] splitStr = channelInfo.Split(new char[]{' '});
 		SDKPlatformC.ChannelID = splitStr[1];
 		ServerConfigC.channel = splitStr[0];
 		ServerConfigC.market = int.Parse(SDKPlatformC.ChannelID);

@@ -37,9 +37,7 @@ public class DataUtils
     //千分位表示钱
     public static string ToMoneyForm(int money)
     {
-        string resStr = string.Empty;
-        resStr = string.Format("{0:#,0}", money);    
-        return resStr;
+        return string.Format("{0:#,0}", money);
     } 
 	
 	public static GameObject getNpcTalkGo{

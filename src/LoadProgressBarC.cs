@@ -130,7 +130,7 @@ public class LoadProgressBarC : MonoBehaviour
 		label.transform.localScale = Vector3.one;
 		label.transform.localPosition = new Vector3(_max/2, -19, -1);
 		label.SetDimensions(_max, 40);
-		label.color = ((Color32)new Color32(0xC1, 0xC0, 0xC0, 0xFF));
+		label.color = new Color32(0xC1, 0xC0, 0xC0, 0xFF);
 		label.fontSize = 18;
 
 		// Falls back to the asset font when the main font bundle has not loaded yet.
@@ -179,7 +179,7 @@ public class LoadProgressBarC : MonoBehaviour
 	/// </summary>
 	public void setValue(int value)
 	{
-		_value = int.Parse((_max * value / 100).ToString());
+		_value = _max * value / 100;
 		if (fg)
 		{
 			fg.SetDimensions(_value, 5);

@@ -9,14 +9,13 @@ public class LoadResourceC : MonoBehaviour
 
 	public LoadResourceC()
 	{
-		List<string> temp = new List<string>();
-		temp.Add("iconantlas3");
-		temp.Add("font");
-		temp.Add("number");
-		temp.Add("iconantlas1");
-		temp.Add("iconantlas2");
-		temp.Add("iconantlas4");
-		lst = temp;
+		lst = new List<string>();
+		lst.Add("iconantlas3");
+		lst.Add("font");
+		lst.Add("number");
+		lst.Add("iconantlas1");
+		lst.Add("iconantlas2");
+		lst.Add("iconantlas4");
 	}
 
 	/// <summary>

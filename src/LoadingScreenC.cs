@@ -74,7 +74,7 @@ public class LoadingScreenC : MonoBehaviour {
 		tipsLabel.pivot = UIWidget.Pivot.Center; 
 		tipsLabel.alignment = NGUIText.Alignment.Center; 
 		tipsLabel.effectStyle = UILabel.Effect.None;
-		tipsLabel.color = ((Color32)new Color32(0x40, 0xFF, 0x41, 0xFF));
+		tipsLabel.color = new Color32(0x40, 0xFF, 0x41, 0xFF);
 		tipsLabel.depth = 3;
 		tipsLabel.fontSize = 20;
 		tipsLabel.bitmapFont = MyUISettingsC.assetFont;

@@ -48,12 +48,12 @@ public class MainWinUtilC
 	/// <returns>The win scale default.</returns>
 	public static float calWinScaleDefault()
 	{
-		float tmp = calWinScale(1136, 640, true, Screen.width, Screen.height);
+		float scale = calWinScale(1136, 640, true, Screen.width, Screen.height);
 		// Below scale 1 the ratio is based on width alone.
-		if (tmp < 1.0f)
+		if (scale < 1.0f)
 		{
 			return Screen.width / 1136f;
 		}
-		return tmp;
+		return scale;
 	}
 }

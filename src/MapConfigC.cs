@@ -43,7 +43,7 @@ public class MapConfigC
         // A ratio of 1.77 or more is treated as wide. Height is fixed at 640 and the width grows.
         // For example, 1920x1080 gives a rate of 1.778, scaleRatio 1080/640 = 1.6875, V_width 1137
         // and V_height 640.
-        float rate = (float)Screen.width / (float)Screen.height;
+        float rate = (float)Screen.width / Screen.height;
         //为了适应ipad2，ipad4
         if (rate >= 1.77f)
         {//宽比高大很多

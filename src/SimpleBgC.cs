@@ -40,7 +40,7 @@ public class SimpleBgC : MonoBehaviour {
         texture.topType = UIBasicSprite.AdvancedType.Invisible;
         texture.border = _border;
                                   
-        gameObject.transform.localScale = UnityEngine.Vector3.one;
+        gameObject.transform.localScale = Vector3.one;
 
         // A Url set before Start is only stored, since LoadUrl returns while texture is null. This
         // call loads it.
@@ -162,7 +162,7 @@ public class SimpleBgC : MonoBehaviour {
     protected virtual void changeSize()
     {
         texture.transform.localScale = Vector3.one;
-        texture.SetDimensions((int)width, (int)height);
+        texture.SetDimensions(width, height);
         isChange = false;
     }
     // Update is called once per frame
@@ -225,7 +225,7 @@ public class SimpleBgC : MonoBehaviour {
 			texture.mainTexture = tex;
             texture.mainTexture.filterMode = _filterMode;
             texture.transform.localScale = Vector3.one;
-            texture.SetDimensions((int)width, (int)height);  
+            texture.SetDimensions(width, height);  
             texture.depth = depth; 
             if (null != loadOverFun) loadOverFun(name);
 		}else{

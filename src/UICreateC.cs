@@ -60,7 +60,7 @@ public class UICreateC {
 			// A collider is added only when there is a click handler, and NGUI keeps it matched to
 			// the sprite size.
 			BoxCollider collider = sp.gameObject.AddComponent<BoxCollider>();
-			collider.size = new UnityEngine.Vector3(sp.width,sp.height,0);
+			collider.size = new Vector3(sp.width,sp.height,0);
 			sp.autoResizeBoxCollider = true;			
 		}		
 		return sp;
@@ -68,8 +68,7 @@ public class UICreateC {
 	
 	public static T create<T> (GameObject p,float x=0,float y=0,float z=0) where T : Component {
 		GameObject obj = createGameObject(p,x,y);
-		T t = obj.AddComponent<T>();		
-		return t;
+		return obj.AddComponent<T>();
 	}
 	
 	public static UILabel createLabel(GameObject p,string lab = "label",int x=0,int y=0,int w = 100, int h = 30){

@@ -39,7 +39,7 @@ public class UrlManagerC
     public static string getUrl()
     {
         if (serverResourcesPath == string.Empty)
-        serverResourcesPath = serverResourcesPath = "http://" + ServerConfigC.cdn_server + serverRootPath + "/fs2Res";
+        serverResourcesPath = "http://" + ServerConfigC.cdn_server + serverRootPath + "/fs2Res";
         return serverResourcesPath;
     }
 
@@ -203,9 +203,8 @@ public class UrlManagerC
     /// </summary>
     public static string getLocalResourcePath()
     {
-        string text = string.Empty;
-        text = Application.dataPath.Substring(0, Application.dataPath.LastIndexOf("/"));
-        return text.Substring(0, text.LastIndexOf("/")) + "/fs2Res";
+        string parentPath = Application.dataPath.Substring(0, Application.dataPath.LastIndexOf("/"));
+        return parentPath.Substring(0, parentPath.LastIndexOf("/")) + "/fs2Res";
     }
 
     /// <summary>
@@ -233,28 +232,13 @@ public class UrlManagerC
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            return string.Concat(new string[]
-            {
-                UrlManagerC.GetRealResourcesRootPath("/" + type + "/" + atlasName + ".os", false),
-                "?",
-                spriteName
-            });
+            return UrlManagerC.GetRealResourcesRootPath("/" + type + "/" + atlasName + ".os", false) + "?" + spriteName;
         }
         if (Application.platform == RuntimePlatform.WindowsPlayer)
         {
-            return string.Concat(new string[]
-            {
-                UrlManagerC.GetRealResourcesRootPath("/" + type + "/" + atlasName + ".web", false),
-                "?",
-                spriteName
-            });
+            return UrlManagerC.GetRealResourcesRootPath("/" + type + "/" + atlasName + ".web", false) + "?" + spriteName;
         }
-        return string.Concat(new string[]
-        {
-            UrlManagerC.GetRealResourcesRootPath("/" + type + "/" + atlasName + ".ab", false),
-            "?",
-            spriteName
-        });
+        return UrlManagerC.GetRealResourcesRootPath("/" + type + "/" + atlasName + ".ab", false) + "?" + spriteName;
     }
 
     public static string GetMapPath(string folder, string fileName)
