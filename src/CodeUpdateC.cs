@@ -179,7 +179,7 @@ public class CodeUpdateC : MonoBehaviour
 			packageUrl = UrlManagerC.GetInlayFilePath("unPackageVersion.txt");
 			serverVersionPath = UrlManagerC.GetServerFilePath("/version_android.txt");
 			Debug.Log(serverVersionPath);
-			LoadingScreenC.getInstance().show(2,100);
+			LoadingScreenC.getInstance().show(LoadingScreenC.CODE_UPDATE,100);
 			LoadingScreenC.getInstance().setPrgress(LangC.getValue("20004"),0);
 			
 			if(!Directory.Exists(UrlManagerC.ResourcesRootPath(string.Empty))) {

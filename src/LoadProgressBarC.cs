@@ -98,7 +98,7 @@ public class LoadProgressBarC : MonoBehaviour
 		fg.pivot = UIWidget.Pivot.Left;
 		fg.atlas = MyUISettingsC.atlasAutoUpdate;
 		fg.spriteName = "progressBar_fg4";
-		fg.transform.localPosition = new Vector3(0, 0, 0);
+		fg.transform.localPosition = Vector3.zero;
 		fg.transform.localScale = Vector3.one;
 		fg.SetDimensions(_value, 6);
 		

@@ -52,14 +52,14 @@ public class LoadingScreenC : MonoBehaviour {
 	{
 		txtContain = NGUITools.AddChild<UIPanel>(gameObject);
 		txtContain.name = "mcContain";
-		txtContain.transform.localPosition = new Vector3(0, 0, 0);
+		txtContain.transform.localPosition = Vector3.zero;
 		txtContain.transform.localScale = Vector3.one;
 		txtContain.depth = uiPanelDepth;
 		txtContain.renderQueue = UIPanel.RenderQueue.StartAt;
 		// Fixed render queues keep this screen above other UI: content from 3500, the top panel
 		// from 3600.
 		txtContain.startingRenderQueue = 3500;
-		txtContain.transform.localPosition = new Vector3(0, 0, 0);
+		txtContain.transform.localPosition = Vector3.zero;
 
 		topContain = NGUITools.AddChild<UIPanel>(txtContain.gameObject);
 		topContain.name = "topContain";
@@ -68,7 +68,7 @@ public class LoadingScreenC : MonoBehaviour {
 		topContain.depth = uiPanelDepth + 10;
 		topContain.renderQueue = (UIPanel.RenderQueue)101;
 		topContain.startingRenderQueue = 3600;
-		topContain.transform.localPosition = new Vector3(0, 0, 0);
+		topContain.transform.localPosition = Vector3.zero;
 
 		tipsLabel = UICreateC.createLabel(topContain.gameObject, "", 0, 0, 100, 30); 
 		tipsLabel.pivot = UIWidget.Pivot.Center; 
@@ -100,10 +100,10 @@ public class LoadingScreenC : MonoBehaviour {
 			transparentBg.type = UIBasicSprite.Type.Sliced;
 			transparentBg.spriteName = "black_bg";
 			transparentBg.pivot = UIWidget.Pivot.Center;
-			transparentBg.color = new Color(0, 0, 0, 1);
+			transparentBg.color = Color.black;
 			transparentBg.depth = -5;
 			transparentBg.SetDimensions(MapConfigC.V_width + 4, MapConfigC.V_height + 4);
-			transparentBg.transform.localPosition = new Vector3(0, 0, 0);
+			transparentBg.transform.localPosition = Vector3.zero;
 		}
 		else 
 		{
@@ -122,7 +122,7 @@ public class LoadingScreenC : MonoBehaviour {
 		loadBar.gameObject.SetActive(isBarVisible);
 
 		panelCollider = NGUITools.AddWidgetCollider(gameObject);
-		panelCollider.center = new Vector3(0,0,0);
+		panelCollider.center = Vector3.zero;
 		// A collider twice the screen size catches all clicks so nothing behind the screen can be
 		// touched.
 		panelCollider.size = new Vector3(MapConfigC.V_width*2, MapConfigC.V_height*2, 0);
@@ -216,7 +216,7 @@ public class LoadingScreenC : MonoBehaviour {
 			GameObject anchor = GameObject.Find("Anchor");
 			instance.go.layer = anchor.layer;
 			instance.go.transform.parent = anchor.transform;
-			instance.go.transform.localScale = new Vector3(1, 1, 1);
+			instance.go.transform.localScale = Vector3.one;
 			instance.go.transform.localRotation = Quaternion.identity;
 			instance.go.transform.localPosition = new Vector3(0, 0, -500);
 		}
@@ -241,7 +241,7 @@ public class LoadingScreenC : MonoBehaviour {
 		}
 	}
 	
-	public void show(int type = 1, int pro = 100)
+	public void show(int type = ENTER_LOAD, int pro = 100)
 	{
 		// A screen already showing ignores new requests, except BEGIN_LOAD, which always resets
 		// it.

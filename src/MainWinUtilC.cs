@@ -48,11 +48,11 @@ public class MainWinUtilC
 	/// <returns>The win scale default.</returns>
 	public static float calWinScaleDefault()
 	{
-		float scale = calWinScale(1136, 640, true, Screen.width, Screen.height);
+		float scale = calWinScale(MapConfigC.DEFAULT_WIDTH, MapConfigC.DEFAULT_HEIGHT, true, Screen.width, Screen.height);
 		// Below scale 1 the ratio is based on width alone.
 		if (scale < 1.0f)
 		{
-			return Screen.width / 1136f;
+			return Screen.width / (float)MapConfigC.DEFAULT_WIDTH;
 		}
 		return scale;
 	}

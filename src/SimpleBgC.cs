@@ -33,7 +33,7 @@ public class SimpleBgC : MonoBehaviour {
         texture = NGUITools.AddWidget<UITexture>(gameObject, int.MaxValue);        
         texture.name = "pic";
         texture.pivot = _pivot;
-        texture.transform.localPosition = new Vector3(0,0,0);
+        texture.transform.localPosition = Vector3.zero;
         texture.shader = Shader.Find("Unlit/Transparent Colored");
 		texture.flip = _flip;
 		texture.type = _type;
